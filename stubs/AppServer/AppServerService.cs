@@ -97,7 +97,6 @@ namespace AppServer
 
         public int ExecRemoteFunction(string FunctionName, object[] pDataIn, out object[] pDataOut, out string pStError)
         {
-            Sesion();
             var sql = "SELECT " + FunctionName + "(" + string.Join(", ", pDataIn.Select(value => "?")) + ")";
             return EjecutarSQL(new object[] { sql }.Concat(pDataIn).ToArray(), out pDataOut, out pStError);
         }
