@@ -48,10 +48,10 @@ namespace KNmRBoniBD
 
         }
         /// <summary>
-        /// Reconnect-and-relogin step used before a single retry. It builds a new channel and
+        /// Reconnect-and-relogin step used after a transport failure. It builds a new channel and
         /// replays the saved login. A login result of 1 is raised as a COMException with the
         /// server's error text. If ProgramLogin itself hits a transport failure it returns 0, so no
-        /// error is raised here and the retry that follows goes out on the new channel.
+        /// error is raised here and the retry or call that follows goes out on the new channel.
         /// </summary>
         private void InicializaServer()
         {
@@ -67,9 +67,9 @@ namespace KNmRBoniBD
         #region APPSERVER METHODS
 
         /// <summary>
-        /// Communication and timeout failures get one retry after InicializaServer. An exception
-        /// thrown by the retry is not caught and reaches the caller unwrapped. Fault exceptions are
-        /// server-side errors and are passed on without a retry.
+        /// Communication and timeout failures run InicializaServer, but the delta is not sent a
+        /// second time, because the server may already have applied it: the failure is raised with
+        /// the inactivity text. Fault exceptions are server-side errors and are passed on.
         /// </summary>
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
@@ -91,18 +91,12 @@ namespace KNmRBoniBD
             catch (System.ServiceModel.CommunicationException ex)
             {
                 InicializaServer();
-                RetVal = com.AS_ApplyUpdates(ProviderName, (object)Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (RetVal == null)
-                    return System.DBNull.Value;
-                return RetVal;
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (System.TimeoutException ex)
             {
                 InicializaServer();
-                RetVal = com.AS_ApplyUpdates(ProviderName, (object)Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (RetVal == null)
-                    return System.DBNull.Value;
-                return RetVal;
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -388,13 +382,15 @@ namespace KNmRBoniBD
         }
 
         /// <summary>
-        /// Each call opens a new channel. The previous channel is not closed here, and only the
-        /// channel held when Dispose runs gets closed.
+        /// Each call opens a new channel. The previous channel, often faulted by then, is aborted so
+        /// that its connection and server session are not left open.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
             g_valueA = valueA;
             g_valueB = valueB;
+            if (com != null)
+                ((IClientChannel)com).Abort();
             com = new ServiceWrapper<IAppServerService>(valueA, valueB).Channel;
         }
 
@@ -544,23 +540,15 @@ namespace KNmRBoniBD
             }
             catch (System.ServiceModel.CommunicationException ex)
             {
-                // After reconnecting, the SQL request is sent a second time. If the first attempt
-                // reached the server before the connection failed, the statement can run twice.
+                // After reconnecting, the SQL request is not sent a second time: the first attempt
+                // may have reached the server before the connection failed, and would run twice.
                 InicializaServer();
-                object[] l_pDataIN = (object[])pDataIN;
-                object[] l_pDataOUT;
-                int res = com.EjecutarSQL(l_pDataIN, out l_pDataOUT, out pStError);
-                pDataOUT = l_pDataOUT;
-                return res;
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (System.TimeoutException ex)
             {
                 InicializaServer();
-                object[] l_pDataIN = (object[])pDataIN;
-                object[] l_pDataOUT;
-                int res = com.EjecutarSQL(l_pDataIN, out l_pDataOUT, out pStError);
-                pDataOUT = l_pDataOUT;
-                return res;
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {

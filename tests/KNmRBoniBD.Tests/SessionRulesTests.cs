@@ -34,8 +34,8 @@ namespace KNmRBoniBD.Tests
         {
             var bridge = server.Connect("ana");
             server.DropSessions();
-            Assert.Equal(0, bridge.EjecutarSQL(new object[] { "SELECT ? * 2", 21 }, out salida, out error));
-            Assert.Equal(new object[] { 42L }, salida);
+            Assert.Equal(0, bridge.Progreso(new object[] { "R1", 50 }, out salida, out error));
+            Assert.Equal(new object[] { "R1", 50 }, salida);
             server.DropSessions();
             object parametros = new object[] { 5 };
             bridge.AS_GetRecords("salidas", -1, out registros, 0, "SELECT ? UNION SELECT 6", ref parametros, ref owner);
@@ -50,6 +50,23 @@ namespace KNmRBoniBD.Tests
             server.DropSessions();
             var ex = Assert.Throws<COMException>(() => bridge.Generic(new object[] { "a" }, out salida));
             Assert.Contains("El tiempo de inactividad ha sido superado", ex.Message);
+        }
+
+        [Fact]
+        public void AWriteIsNotSentAgainAfterADropButTheSessionIsRecovered()
+        {
+            var bridge = server.Connect("ana");
+            object parametros = DBNull.Value;
+            int errores;
+            var delta = bridge.AS_GetRecords("salidas", -1, out registros, 0, "SELECT 'P1' AS programa", ref parametros, ref owner);
+            server.DropSessions();
+            var ex = Assert.Throws<COMException>(() => bridge.EjecutarSQL(new object[] { "INSERT INTO salidas(programa) VALUES ('P1')" }, out salida, out error));
+            Assert.Contains("El tiempo de inactividad ha sido superado", ex.Message);
+            server.DropSessions();
+            ex = Assert.Throws<COMException>(() => bridge.AS_ApplyUpdates("salidas", delta, 0, out errores, ref owner));
+            Assert.Contains("El tiempo de inactividad ha sido superado", ex.Message);
+            Assert.Equal(0, bridge.EjecutarSQL(new object[] { "SELECT count(*) FROM salidas" }, out salida, out error));
+            Assert.Equal(new object[] { 0L }, salida);
         }
 
         [Fact]
