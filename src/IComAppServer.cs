@@ -14,7 +14,7 @@ namespace KNmRBoniBD
         /// <summary>
         /// Must be called before every other member, and again whenever the endpoint changes.
         /// </summary>
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string host, string port);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
 
         int Generic(object pDataIN, out object pDataOUT);

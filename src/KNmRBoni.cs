@@ -34,8 +34,8 @@ namespace KNmRBoniBD
         /// Connection arguments are kept from the last Set_Appserver call so that a reconnect
         /// reaches the same endpoint.
         /// </summary>
-        string g_valueA;
-        string g_valueB;
+        string g_host;
+        string g_port;
         /// <summary>
         /// Sent to the client in place of the transport error text when a call fails by timeout,
         /// and on some calls also when it fails by communication error.
@@ -55,7 +55,7 @@ namespace KNmRBoniBD
         /// </summary>
         private void InicializaServer()
         {
-            this.Set_Appserver(g_valueA, g_valueB);
+            this.Set_Appserver(g_host, g_port);
             int i;
             // Passing g_data_in back into ProgramLogin stores it again unchanged, so the saved
             // login stays the same across reconnects.
@@ -385,13 +385,13 @@ namespace KNmRBoniBD
         /// Each call opens a new channel. The previous channel, often faulted by then, is aborted so
         /// that its connection and server session are not left open.
         /// </summary>
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string host, string port)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_host = host;
+            g_port = port;
             if (com != null)
                 ((IClientChannel)com).Abort();
-            com = new ServiceWrapper<IAppServerService>(valueA, valueB).Channel;
+            com = new ServiceWrapper<IAppServerService>(host, port).Channel;
         }
 
 
