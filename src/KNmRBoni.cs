@@ -162,17 +162,17 @@ namespace KNmRBoniBD
         /// </summary>
         public object AS_DataRequest(string ProviderName, object Data)
         {
-            object[] params1;
+            object[] arrData;
             if (!(Data is System.DBNull))
-                params1 = (object[])Data;
+                arrData = (object[])Data;
             else
             {
-                params1 = new object[1];
-                params1[0] = "";
+                arrData = new object[1];
+                arrData[0] = "";
             }
             try
             {
-                return com.AS_DataRequest(ProviderName, params1);
+                return com.AS_DataRequest(ProviderName, arrData);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -181,7 +181,7 @@ namespace KNmRBoniBD
             catch (System.ServiceModel.CommunicationException ex)
             {
                 InicializaServer();
-                return com.AS_DataRequest(ProviderName, params1);
+                return com.AS_DataRequest(ProviderName, arrData);
             }
             catch (System.TimeoutException ex)
             {
