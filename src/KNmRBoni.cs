@@ -77,7 +77,7 @@ namespace KNmRBoniBD
             object RetVal;
             try
             {
-                RetVal = com.AS_ApplyUpdates(ProviderName, (object)Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                RetVal = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 // A null result is mapped to DBNull because a null reference would reach COM as an
                 // empty variant rather than a null variant.
                 if (RetVal == null)
@@ -247,7 +247,7 @@ namespace KNmRBoniBD
         {
             try
             {
-                return com.AS_RowRequest(ProviderName, (object)Row, RequestType, ref OwnerData);
+                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -256,7 +256,7 @@ namespace KNmRBoniBD
             catch (System.ServiceModel.CommunicationException ex)
             {
                 InicializaServer();
-                return com.AS_RowRequest(ProviderName, (object)Row, RequestType, ref OwnerData);
+                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (System.TimeoutException ex)
             {
