@@ -56,11 +56,9 @@ namespace KNmRBoniBD
         private void InicializaServer()
         {
             this.Set_Appserver(g_host, g_port);
-            int i;
             // Passing g_data_in back into ProgramLogin stores it again unchanged, so the saved
             // login stays the same across reconnects.
-            i = this.ProgramLogin(g_data_in, out g_data_out, out g_Txterror);
-            if (i == 1)
+            if (this.ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 throw new COMException(g_Txterror);
         }
 
@@ -452,7 +450,6 @@ namespace KNmRBoniBD
                 object[] l_pDataOUT;
                 com.BuscarPathProgramaArreglo(l_pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out l_pDataOUT);
                 pDataOUT = l_pDataOUT;
-                return;
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -477,8 +474,7 @@ namespace KNmRBoniBD
             try
             {
                 object[] l_pDataIN = (object[])pDataIN;
-                int res = com.GenerarRMT(l_pDataIN);
-                return res;
+                return com.GenerarRMT(l_pDataIN);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -504,7 +500,6 @@ namespace KNmRBoniBD
             {
                 object[] l_pDataIN = (object[])pDataIN;
                 com.AsignaEmpresa(l_pDataIN);
-                return;
             }
             catch (System.ServiceModel.FaultException ex)
             {
